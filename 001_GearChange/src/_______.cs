@@ -10,6 +10,7 @@ using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 using System.IO;
 using Microsoft.VisualBasic;
+using DBStat;
 
 namespace GearChange
 {
@@ -527,10 +528,10 @@ namespace GearChange
             {
                 foreach (var item in listBox4.Items)
                 {
-                    if (item.ToString() == dataGridView3.Rows[i].Cells[0]?.ToString()
-                        + ":" + dataGridView3.Rows[i].Cells[1]?.ToString())
+                    if (item.ToString() == dataGridView3.Rows[i].Cells[0].Value?.ToString()
+                        + ":" + dataGridView3.Rows[i].Cells[1].Value?.ToString())
                     {
-                        listBox4.Items.RemoveAt(i);
+                        listBox4.Items.Remove(item);
                         break;
                     }
                 }
@@ -623,10 +624,10 @@ namespace GearChange
             {
                 foreach (var item in listBox5.Items)
                 {
-                    if (item.ToString() == dataGridView4.Rows[i].Cells[0]?.ToString()
-                        + ":" + dataGridView4.Rows[i].Cells[1]?.ToString())
+                    if (item.ToString() == dataGridView4.Rows[i].Cells[0].Value?.ToString()
+                        + ":" + dataGridView4.Rows[i].Cells[1].Value?.ToString())
                     {
-                        listBox5.Items.RemoveAt(i);
+                        listBox5.Items.Remove(item);
                         break;
                     }
                 }
@@ -705,7 +706,7 @@ namespace GearChange
                     if (!ItemTypes.ContainsKey(type))
                     {
                         List<string> l = new List<string>();
-                        l.Add(item.Value.Code.ToString());
+                        l.Add(item.Key.ToString());
                         ItemType itemType = new ItemType(ItemTypeLocale[ConvItemType(item.Value.ItemType.ToString())], l);
                         ItemTypes.Add(type, itemType);
                     }
