@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data.SQLite;
 using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
@@ -323,7 +324,8 @@ namespace DBStat
                     this._lastActionTaken = statInfo.Time;
                     // Average game length is total elapsed time divided by successful games. For
                     // example, 2 hours over 8 successes gives 15 minutes.
-                    this.GameAvg = TimeSpan.FromMilliseconds(Convert.ToInt64(TimeElapsed.TotalMilliseconds / GameSuccess));
+                    if (GameSuccess > 0)
+                        this.GameAvg = TimeSpan.FromMilliseconds(Convert.ToInt64(TimeElapsed.TotalMilliseconds / GameSuccess));
                 }
                 this.Gold = statInfo.GoldOnBack + "/" +  statInfo.GoldInStash;
                 this.Level = statInfo.Level;
@@ -492,11 +494,15 @@ namespace DBStat
         }
 
         /// <summary>
-        /// A drop changes only the item count and its hourly rate. Level, experience and timers are
-        /// left alone.
+        /// A drop is recorded in itemdrop.db and changes only the item count and its hourly rate.
+        /// Level, experience and timers are left alone.
         /// </summary>
         public void UpdateByLooted(LootedItem looted)
         {
+            DbHelperSQLite.ExecuteSql("insert into ItemDrop (MachineName, CharName, Code, Name, Time) values (@MachineName, @CharName, @Code, @Name, @Time)",
+                new SQLiteParameter("@MachineName", MyApp.Default.machineName), new SQLiteParameter("@CharName", this.CharName),
+                new SQLiteParameter("@Code", looted.Code), new SQLiteParameter("@Name", looted.Name),
+                new SQLiteParameter("@Time", looted.Time.ToString("yyyy-MM-dd HH:mm:ss")));
 
             if (this._isFirstLog)
             {
