@@ -115,7 +115,7 @@ public class DBStatTests
             view.UpdateByStatInfo(Stat(0, 20, 604702, 3, stash: 300));
         });
         Assert.Single(mails);
-        Assert.Contains("bot@example.com", mails[0]);
+        Assert.Contains("To: bot@example.com", mails[0]);
     }
 
     [Fact]
