@@ -87,6 +87,13 @@ public class DBStatTests
         Assert.Equal((1, "黑色荒地"), (amazon.TimedOut, amazon.LastTimedOutLevel));
         Assert.Equal(("角色列表", "", 1, 1), (amazon.Scene, amazon.Job, amazon.GameFinished, amazon.ItemDropped));
         Assert.Equal(0, view.AllCharStat[1].ItemDropped);
+
+        // Three games of the Sorceress, the third one timed out.
+        foreach (var reason in new[] { 1, 1, 5, 1 })
+        {
+            view.UpdateByStatInfo(new StatisticsInfo { BotId = 2, Reason = reason, Time = T0 });
+        }
+        Assert.Equal((3, 2), (view.AllCharStat[1].GameFinished, view.AllCharStat[1].GameSuccess));
     }
 
     [Fact]
@@ -237,6 +244,7 @@ static class SmtpListener
     {
         var mails = new List<string>();
         var listener = new TcpListener(IPAddress.Loopback, 25);
+        var stopped = false;
         listener.Start();
         var server = Task.Run(() =>
         {
@@ -250,7 +258,7 @@ static class SmtpListener
                     }
                 }
             }
-            catch (Exception) when (!listener.Server.IsBound)
+            catch (Exception) when (stopped)
             {
             }
         });
@@ -260,6 +268,7 @@ static class SmtpListener
         }
         finally
         {
+            stopped = true;
             listener.Stop();
         }
         server.Wait(5000);

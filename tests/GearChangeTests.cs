@@ -126,8 +126,15 @@ public class GearChangeTests
         {
             var editor = New(list);
             var grid = Ui.Get<DataGridView>(editor, "dataGridView1");
+            // <- on an empty grid and -> with no affix selected change nothing.
+            Ui.Call(editor, "removeMod_Click", null, EventArgs.Empty);
+            Ui.Call(editor, "addMod_Click", null, EventArgs.Empty);
+            Assert.Equal(0, grid.RowCount);
+
             Ui.Pick(editor, "listBox2", "3:生命");
-            Ui.Pick(editor, "listBox2", "5:插槽數");
+            var affixes = Ui.Get<ListBox>(editor, "listBox2");
+            affixes.SelectedIndex = affixes.Items.IndexOf("5:插槽數");
+            Ui.Call(editor, "addMod_Click", null, EventArgs.Empty);
             grid.Rows[0].Cells[2].Value = ">";
             grid.Rows[0].Cells[3].Value = "40";
             grid.Rows[1].Cells[1].Value = false;

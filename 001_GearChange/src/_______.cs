@@ -1045,7 +1045,7 @@ namespace GearChange
         private void removeMod_Click(object sender, EventArgs e)
         {
 
-            if (dataGridView1.CurrentCell.RowIndex >= 0 && dataGridView1.RowCount > 0)
+            if (dataGridView1.RowCount > 0 && dataGridView1.CurrentCell.RowIndex >= 0)
             {
                 dataGridView1.Rows.RemoveAt(dataGridView1.CurrentCell.RowIndex);
             }
@@ -1053,6 +1053,10 @@ namespace GearChange
 
         private void addMod_Click(object sender, EventArgs e)
         {
+            if (listBox2.SelectedIndex >= 0)
+            {
+                listBox2_MouseDoubleClick(sender, null);
+            }
         }
 
         /// <summary>

@@ -68,7 +68,7 @@ namespace DBStat
         }
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-
+            StatGrid.Items.Refresh();
         }
 
         private void ShowGameAndBot(object sender, RoutedEventArgs e)

@@ -488,7 +488,6 @@ namespace DBStat
                 }
 
                 this.Scene = S.GetLevelName(statInfo.LevelNo);
-                this.GameSuccess -= 1;
             }
 
         }
