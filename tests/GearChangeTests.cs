@@ -126,9 +126,10 @@ public class GearChangeTests
         {
             var editor = New(list);
             var grid = Ui.Get<DataGridView>(editor, "dataGridView1");
-            // <- on an empty grid and -> with no affix selected change nothing.
+            // <- on an empty grid, -> and a double-click with no affix selected change nothing.
             Ui.Call(editor, "removeMod_Click", null, EventArgs.Empty);
             Ui.Call(editor, "addMod_Click", null, EventArgs.Empty);
+            Ui.Call(editor, "listBox2_MouseDoubleClick", null, null);
             Assert.Equal(0, grid.RowCount);
 
             Ui.Pick(editor, "listBox2", "3:生命");
@@ -175,9 +176,15 @@ public class GearChangeTests
             var editor = New(list);
             Ui.Pick(editor, "listBox4", "头盔:helm");
             Ui.Pick(editor, "listBox4", "戒指:ring");
+            // A double-click on the header or on no entry changes nothing.
+            Ui.Call(editor, "dataGridView3_DoubleClick", null, new DataGridViewCellEventArgs(0, -1));
+            Ui.Pick(editor, "listBox4", "none");
             Ui.Call(editor, "dataGridView3_DoubleClick", null, new DataGridViewCellEventArgs(0, 1));
 
             Assert.Equal(new[] { "helm" }, Ui.Column(editor, "dataGridView3", 1));
+            Assert.Equal(5, Ui.Items(editor, "listBox4").Length);
+            // The type search leaves the picked type out too.
+            Ui.Call(editor, "button3_Click_1", null, EventArgs.Empty);
             Assert.Equal(5, Ui.Items(editor, "listBox4").Length);
             Assert.DoesNotContain("头盔:helm", Ui.Items(editor, "listBox4"));
             Assert.Equal(new[] { "帽子:3", "骷髏帽:4" }, Ui.Items(editor, "listBox5"));
@@ -198,7 +205,17 @@ public class GearChangeTests
             Ui.Call(editor, "dataGridView3_DoubleClick", null, new DataGridViewCellEventArgs(0, 0));
             Ui.Pick(editor, "listBox5", "項鍊:2");
             Ui.Pick(editor, "listBox5", "艾爾:7");
+            Ui.Pick(editor, "listBox5", "none");
             Assert.Equal(new[] { "2", "7" }, Ui.Column(editor, "dataGridView4", 1));
+            // Picked items stay out of the list when a type or the search rebuilds it.
+            Ui.Pick(editor, "listBox4", "符文:rune");
+            Assert.Empty(Ui.Items(editor, "listBox5"));
+            Ui.Call(editor, "button4_Click", null, EventArgs.Empty);
+            Assert.Empty(Ui.Items(editor, "listBox5"));
+            Ui.Call(editor, "dataGridView3_DoubleClick", null, new DataGridViewCellEventArgs(0, 0));
+            Assert.DoesNotContain("艾爾:7", Ui.Items(editor, "listBox5"));
+
+            Ui.Call(editor, "dataGridView4_DoubleClick", null, new DataGridViewCellEventArgs(0, -1));
             Ui.Call(editor, "dataGridView4_DoubleClick", null, new DataGridViewCellEventArgs(0, 0));
 
             Assert.Equal(new[] { "7" }, Ui.Column(editor, "dataGridView4", 1));

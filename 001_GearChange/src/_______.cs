@@ -518,6 +518,10 @@ namespace GearChange
         /// </summary>
         private void dataGridView3_DoubleClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0)
+            {
+                return;
+            }
             dataGridView3.Rows.RemoveAt(e.RowIndex);
             listBox4.Items.Clear();
             foreach (var type in ItemTypes)
@@ -608,12 +612,17 @@ namespace GearChange
                     }
                 }
             }
+            RemovePicked(listBox5, dataGridView4);
         }
         /// <summary>
         /// Removes a selected item and refills listBox5 with every item from ItemCodes.
         /// </summary>
         private void dataGridView4_DoubleClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0)
+            {
+                return;
+            }
             dataGridView4.Rows.RemoveAt(e.RowIndex);
             listBox5.Items.Clear();
             foreach (var type in ItemCodes)
@@ -631,6 +640,17 @@ namespace GearChange
                         break;
                     }
                 }
+            }
+        }
+        /// <summary>
+        /// Takes the entries already picked into the grid out of a rebuilt pick list, so they
+        /// cannot be picked twice.
+        /// </summary>
+        private void RemovePicked(ListBox listBox, DataGridView grid)
+        {
+            foreach (DataGridViewRow row in grid.Rows)
+            {
+                listBox.Items.Remove(row.Cells[0].Value + ":" + row.Cells[1].Value);
             }
         }
         /// <summary>
@@ -682,6 +702,7 @@ namespace GearChange
             sr = new StreamReader(fileStream, Encoding.Default);
 
             JObject players = JObject.Parse(sr.ReadToEnd());
+            sr.Close();
             foreach (KeyValuePair<string, JToken> bossList in players)
             {
                 // The localized name is used when Locale has the item's code; otherwise the name
@@ -774,6 +795,10 @@ namespace GearChange
         {
 
             int i = listBox2.SelectedIndex;
+            if (i < 0)
+            {
+                return;
+            }
             dataGridView1.Rows.Add(new object[] { listBox2.Items[i].ToString(), true });
             dataGridView1.Rows[dataGridView1.RowCount - 1].Cells[8].Value = listBox2.Items[i].ToString().Split(':')[0];
         }
@@ -782,6 +807,10 @@ namespace GearChange
         {
 
             int i = listBox4.SelectedIndex;
+            if (i < 0)
+            {
+                return;
+            }
             // A "Name:code" entry splits into the two grid columns. This relies on the name
             // holding no ':'.
             dataGridView3.Rows.Add(listBox4.Items[i].ToString().Split(':'));
@@ -855,6 +884,7 @@ namespace GearChange
                     }
                 }
             }
+            RemovePicked(listBox5, dataGridView4);
         }
         /// <summary>
         /// Moves the chosen item into the grid and removes it from the list so it cannot be added
@@ -863,6 +893,10 @@ namespace GearChange
         private void listBox5_MouseDoubleClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             int i = listBox5.SelectedIndex;
+            if (i < 0)
+            {
+                return;
+            }
             dataGridView4.Rows.Add(listBox5.Items[i].ToString().Split(':'));
             listBox5.Items.RemoveAt(i);
         }
@@ -880,6 +914,7 @@ namespace GearChange
                 {
                     listBox4.Items.Add(itemTypes.Value.Name + ":" + itemTypes.Key);
                 }
+                RemovePicked(listBox4, dataGridView3);
                 return;
             }
             (listBox4 as ListBox).Items.Clear();
@@ -891,7 +926,7 @@ namespace GearChange
                     listBox4.Items.Add(itemTypes.Value.Name + ":" + itemTypes.Key);
                 }
             }
-
+            RemovePicked(listBox4, dataGridView3);
             return;
         }
 
@@ -991,6 +1026,7 @@ namespace GearChange
                     }
                 }
             }
+            RemovePicked(listBox5, dataGridView4);
         }
 
 
