@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -221,6 +222,30 @@ public class DBStatTests
         DbHelperSQLite.ExecuteSqlTran(statements);
         Assert.True(DbHelperSQLite.Exists("select count(*) from ItemDrop where Code = @code", new System.Data.SQLite.SQLiteParameter("@code", "rin")));
         Assert.Equal(2, DbHelperSQLite.GetMaxID("Id", "ItemDrop"));
+
+        // Each reader's connection closes with the reader, or at once when the query fails.
+        var open = new HashSet<object>();
+        SQLiteConnectionEventHandler count = (s, e) =>
+        {
+            if (e.EventType == SQLiteConnectionEventType.Opened) open.Add(s);
+            if (e.EventType == SQLiteConnectionEventType.Closed) open.Remove(s);
+        };
+        SQLiteConnection.Changed += count;
+        try
+        {
+            using (var reader = DbHelperSQLite.ExecuteReader("select Code from ItemDrop"))
+            {
+                Assert.True(reader.Read());
+            }
+            DbHelperSQLite.ExecuteReader("select Code from ItemDrop where Code = @code", new SQLiteParameter("@code", "rin")).Close();
+            Assert.ThrowsAny<Exception>(() => DbHelperSQLite.ExecuteReader("select * from NoSuchTable"));
+            Assert.ThrowsAny<Exception>(() => DbHelperSQLite.ExecuteReader("select * from NoSuchTable where Code = @code", new SQLiteParameter("@code", "rin")));
+        }
+        finally
+        {
+            SQLiteConnection.Changed -= count;
+        }
+        Assert.Empty(open);
     }
 
     [Fact]

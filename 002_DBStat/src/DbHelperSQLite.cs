@@ -281,17 +281,19 @@ namespace DBStat
         public static SQLiteDataReader ExecuteReader(string strSQL)
         {
             // The connection is not wrapped in using because the returned reader reads through it.
-            // It is still open when this method returns.
+            // It is still open when this method returns, and closing the reader closes it.
             SQLiteConnection connection = new SQLiteConnection(connectionString);
             SQLiteCommand cmd = new SQLiteCommand(strSQL, connection);
             try
             {
                 connection.Open();
-                SQLiteDataReader myReader = cmd.ExecuteReader();
+                SQLiteDataReader myReader = cmd.ExecuteReader(CommandBehavior.CloseConnection);
                 return myReader;
             }
             catch (SQLiteException e)
             {
+                cmd.Dispose();
+                connection.Close();
                 throw new Exception(e.Message);
             }
 
@@ -438,18 +440,20 @@ namespace DBStat
         public static SQLiteDataReader ExecuteReader(string SQLString, params SQLiteParameter[] cmdParms)
         {
             // As in the plain overload, the connection stays open after return because the reader
-            // depends on it.
+            // depends on it, until the reader is closed.
             SQLiteConnection connection = new SQLiteConnection(connectionString);
             SQLiteCommand cmd = new SQLiteCommand();
             try
             {
                 PrepareCommand(cmd, connection, null, SQLString, cmdParms);
-                SQLiteDataReader myReader = cmd.ExecuteReader();
+                SQLiteDataReader myReader = cmd.ExecuteReader(CommandBehavior.CloseConnection);
                 cmd.Parameters.Clear();
                 return myReader;
             }
             catch (SQLiteException e)
             {
+                cmd.Dispose();
+                connection.Close();
                 throw new Exception(e.Message);
             }
 

@@ -73,13 +73,11 @@ namespace DBStat
 
         private void ShowGameAndBot(object sender, RoutedEventArgs e)
         {
-            // SelectedIndex is -1 when no row is selected. Otherwise it is used directly as an
-            // index into AllCharStat, which holds only while the grid rows keep the collection's
-            // order.
-            int index = StatGrid.SelectedIndex;
-            if (index >= 0)
+            // SelectedItem is null when no row is selected. Otherwise it is the row's own CharStat,
+            // whatever order the grid is sorted in.
+            if (StatGrid.SelectedItem is CharStat charStat)
             {
-                publicContext.ShowGameAndBot(statView.AllCharStat[index].Id);
+                publicContext.ShowGameAndBot(charStat.Id);
             }
         }
 
@@ -120,11 +118,18 @@ namespace DBStat
             {
                 this.MergeDrop.Close();
             }
+            if (this.AdvItemEditor != null && !this.AdvItemEditor.IsDisposed)
+            {
+                this.AdvItemEditor.Close();
+            }
         }
 
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            statView.AllCharStat[1].Level += 2;
+            if (statView.AllCharStat.Count > 1)
+            {
+                statView.AllCharStat[1].Level += 2;
+            }
         }
 
         private void DataGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)

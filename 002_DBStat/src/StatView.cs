@@ -22,7 +22,7 @@ namespace DBStat
             set
             {
                 this.statList = value;
-                this.OnPropertyChanged("CharStat");
+                this.OnPropertyChanged("AllCharStat");
             }
         }
 

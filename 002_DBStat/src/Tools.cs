@@ -28,6 +28,11 @@ namespace DBStat
             sb.Append("{");
             foreach (PropertyInfo info in type.GetProperties())
             {
+                // An indexer, such as a string's Chars, has no value without an index.
+                if (info.GetIndexParameters().Length > 0)
+                {
+                    continue;
+                }
                 // The counter puts commas only between properties, never before the first.
                 if (i != 0)
                 {
