@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 public class NavPathTests
@@ -28,6 +29,9 @@ public class NavPathTests
             // Corner to corner crosses five quads: six points, as x, y, z triples.
             Assert.Equal(18, query.Pa(new[] { 5f, 0, 5 }, new[] { 25f, 0, 25 }).Length);
             Assert.Equal(2, query.Pa(new Point3D(1, 1, 1), new Point3D(9, 0, 9)).Length);
+            // A query that throws leaves the shared lock free for the other threads.
+            Assert.Throws<System.NullReferenceException>(() => query.Pa(null, End));
+            Assert.True(Task.Run(() => query.Pa(Start, End)).Wait(5000));
         }
     }
 

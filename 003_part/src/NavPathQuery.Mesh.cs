@@ -61,9 +61,15 @@ public partial class NavPathQuery
         dxppath = (dxpPath*)Module1.malloc((ulong)sizeof(dxpPath));
 
         Monitor.Enter(obj);
-        Da();
-        Module1.bhc(dxppath, vertexFloatArr, vertices.Length, squareIntArr, squares.Length);
-        Monitor.Exit(obj);
+        try
+        {
+            Da();
+            Module1.bhc(dxppath, vertexFloatArr, vertices.Length, squareIntArr, squares.Length);
+        }
+        finally
+        {
+            Monitor.Exit(obj);
+        }
     }
 
     /// <summary>
@@ -81,15 +87,21 @@ public partial class NavPathQuery
     /// </summary>
     public unsafe float[] Pa(float[] s, float[] e)
     {
-        Monitor.Enter(obj);
-        Da();
         float[] points = new float[(MAX_POLYS + 1) * 3];
         int count;
-        fixed (float* sp = s, ep = e, ext = m_polyPickExt, pp = points)
+        Monitor.Enter(obj);
+        try
         {
-            count = Module1.bhp(dxppath, sp, ep, ext, MAX_POLYS, pp);
+            Da();
+            fixed (float* sp = s, ep = e, ext = m_polyPickExt, pp = points)
+            {
+                count = Module1.bhp(dxppath, sp, ep, ext, MAX_POLYS, pp);
+            }
         }
-        Monitor.Exit(obj);
+        finally
+        {
+            Monitor.Exit(obj);
+        }
         float[] ret = new float[count * 3];
         Array.Copy(points, ret, ret.Length);
         return ret;

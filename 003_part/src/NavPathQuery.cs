@@ -115,6 +115,8 @@ public partial class NavPathQuery : IDisposable
             // Dead is tested again after taking the lock, so two callers racing past the first
             // test free the blocks only once.
             Monitor.Enter(obj);
+            try
+            {
                 if (!dead)
                 {
                     Da();
@@ -139,7 +141,11 @@ public partial class NavPathQuery : IDisposable
                     // This keeps the object reachable until the native calls above have returned.
                     GC.KeepAlive(this);
                 }
-            Monitor.Exit(obj);
+            }
+            finally
+            {
+                Monitor.Exit(obj);
+            }
         }
 
     }
@@ -147,18 +153,30 @@ public partial class NavPathQuery : IDisposable
     public unsafe void Co()
     {
             Monitor.Enter(obj);
-            Da();
-            Module1.bhn(dxppath);
-            Monitor.Exit(obj);
+            try
+            {
+                Da();
+                Module1.bhn(dxppath);
+            }
+            finally
+            {
+                Monitor.Exit(obj);
+            }
             GC.KeepAlive(this);
     }
 
     public unsafe void Ro(uint ob)
     {
             Monitor.Enter(obj);
-            Da();
-            Module1.bhl(dxppath, ob);
-            Monitor.Exit(obj);
+            try
+            {
+                Da();
+                Module1.bhl(dxppath, ob);
+            }
+            finally
+            {
+                Monitor.Exit(obj);
+            }
             GC.KeepAlive(this);
     }
 
@@ -181,31 +199,37 @@ public partial class NavPathQuery : IDisposable
     public Point3D[] Pa(Point3D s, Point3D e)
     {
             Monitor.Enter(obj);
-            Da();
-            
-
-            float[] sd = s.getFloats();
-            float[] ed = e.getFloats();
-            
-            float[] ret = Pa(sd, ed);
-
-            // Every three floats form one point, so 7 floats give two points and the last float is
-            // dropped.
-            Point3D[] ret1 = new Point3D[ret.Length / 3];
-
-            int n = 0;
-            for (int i = 1; n < ret1.Length; i += 3)
+            try
             {
-                Point3D castRet = new Point3D(ret[i - 1], ret[i], ret[i + 1]);
+                Da();
 
-                ret1[n] = castRet;
 
-                n += 1;
+                float[] sd = s.getFloats();
+                float[] ed = e.getFloats();
+
+                float[] ret = Pa(sd, ed);
+
+                // Every three floats form one point, so 7 floats give two points and the last float
+                // is dropped.
+                Point3D[] ret1 = new Point3D[ret.Length / 3];
+
+                int n = 0;
+                for (int i = 1; n < ret1.Length; i += 3)
+                {
+                    Point3D castRet = new Point3D(ret[i - 1], ret[i], ret[i + 1]);
+
+                    ret1[n] = castRet;
+
+                    n += 1;
+                }
+
+                return ret1;
             }
-
-            // On an exception above, the lock is never released.
-            Monitor.Exit(obj);
-            return ret1;
+            finally
+            {
+                // The lock is released on an exception above too.
+                Monitor.Exit(obj);
+            }
        
     }
 
