@@ -177,7 +177,7 @@ namespace GearChange
             InitializeComponent();
         }
         /// <summary>
-        /// Fills the form from itemRule. It must run after Form1_Load has filled ItemTypes,
+        /// Fills the form from itemRule. It must run after 高级拾取小助手_Load has filled ItemTypes,
         /// ItemCodes, Modifiers and the pick lists, because it indexes those collections and
         /// removes entries from the lists.
         /// </summary>
@@ -356,10 +356,10 @@ namespace GearChange
             ItemRule itemRule = new ItemRule() { Id = Id, Title = TitleTextBox.Text,
                 ItemCodes = itemCodes,
                 ItemTypes = itemTypes,
-                ItemQualities = (ItemQuality)((劣质.Checked?2:0) + (普通.Checked ? 4 : 0) +
-                                              (超强.Checked ? 8 : 0) + (魔法.Checked ? 16 : 0) + 
-                                              (套装.Checked ? 32 : 0) + (黄色.Checked ? 64 : 0) + 
-                                              (暗金.Checked ? 128 : 0) + (手工.Checked ? 256 : 0))
+                ItemQualities = (劣质.Checked ? ItemQuality.INFERIOR : 0) | (普通.Checked ? ItemQuality.NORMAL : 0) |
+                                (超强.Checked ? ItemQuality.SUPERIOR : 0) | (魔法.Checked ? ItemQuality.MAGIC : 0) |
+                                (套装.Checked ? ItemQuality.SET : 0) | (黄色.Checked ? ItemQuality.RARE : 0) |
+                                (暗金.Checked ? ItemQuality.UNIQUE : 0) | (手工.Checked ? ItemQuality.CRAFT : 0)
             };
 
             StatRule statRule = new StatRule();
@@ -658,7 +658,7 @@ namespace GearChange
         /// it. ItemTypes is built from ItemCodes before the lists are filled, and LoadData runs
         /// last.
         /// </summary>
-        private void Form1_Load(object sender, EventArgs e)
+        private void 高级拾取小助手_Load(object sender, EventArgs e)
         {
 
             dataGridView1.CellDoubleClick += new DataGridViewCellEventHandler(dataGridView1_DoubleClick);
@@ -671,14 +671,14 @@ namespace GearChange
             StreamReader sr = new StreamReader(fileStream, Encoding.Default);
 
             JArray modifiers = JArray.Parse(sr.ReadToEnd());
-            foreach (JToken modifierList in modifiers)
+            foreach (JToken modifier in modifiers)
             {
 
                 // Entries have the form "Id:ZhTW". listBox2_MouseDoubleClick takes the id back by
                 // splitting on the first ':'.
-                Modifiers.Add(modifierList["Id"].ToString() + ":" + modifierList["ZhTW"].ToString());
-                listBox1.Items.Add(modifierList["Id"].ToString() + ":" + modifierList["ZhTW"].ToString());
-                listBox2.Items.Add(modifierList["Id"].ToString() + ":" + modifierList["ZhTW"].ToString());
+                Modifiers.Add(modifier["Id"].ToString() + ":" + modifier["ZhTW"].ToString());
+                listBox1.Items.Add(modifier["Id"].ToString() + ":" + modifier["ZhTW"].ToString());
+                listBox2.Items.Add(modifier["Id"].ToString() + ":" + modifier["ZhTW"].ToString());
             }
             listBox2.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.listBox2_MouseDoubleClick);
             listBox4.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.listBox4_MouseDoubleClick);
@@ -693,7 +693,7 @@ namespace GearChange
             JObject jObject = JObject.Parse(sr.ReadToEnd());
             foreach (KeyValuePair<string, JToken> keyValuePair in jObject)
             {
-                Locale.Add(keyValuePair.Key.ToString(), keyValuePair.Value.ToString());
+                Locale.Add(keyValuePair.Key, keyValuePair.Value.ToString());
             }
             fileStreamLocale.Close();
             sr.Close();
@@ -701,39 +701,39 @@ namespace GearChange
             fileStream = new FileStream(PathItemCode, FileMode.Open, System.IO.FileAccess.Read, FileShare.ReadWrite);
             sr = new StreamReader(fileStream, Encoding.Default);
 
-            JObject players = JObject.Parse(sr.ReadToEnd());
+            JObject items = JObject.Parse(sr.ReadToEnd());
             sr.Close();
-            foreach (KeyValuePair<string, JToken> bossList in players)
+            foreach (KeyValuePair<string, JToken> entry in items)
             {
                 // The localized name is used when Locale has the item's code; otherwise the name
                 // field from Items.json is used. Items are keyed by the JSON property name, not by
                 // code.
-                if (Locale.ContainsKey(bossList.Value["code"].ToString()))
+                if (Locale.ContainsKey(entry.Value["code"].ToString()))
                 {
-                    ItemCodes.Add(bossList.Key.ToString(), new Item(bossList.Value["code"].ToString(), Locale[bossList.Value["code"].ToString()], bossList.Value["type"].ToString()));
+                    ItemCodes.Add(entry.Key, new Item(entry.Value["code"].ToString(), Locale[entry.Value["code"].ToString()], entry.Value["type"].ToString()));
                 }
                 else
                 {
-                    ItemCodes.Add(bossList.Key.ToString(), new Item(bossList.Value["code"].ToString(), bossList.Value["name"].ToString(), bossList.Value["type"].ToString()));
+                    ItemCodes.Add(entry.Key, new Item(entry.Value["code"].ToString(), entry.Value["name"].ToString(), entry.Value["type"].ToString()));
                 }
             }
             foreach (KeyValuePair<string, Item> item in ItemCodes)
             {
                 // Types that ConvItemType maps to "" get no category. Their items still appear in
                 // listBox5.
-                string type = ConvItemType(item.Value.ItemType.ToString());
+                string type = ConvItemType(item.Value.ItemType);
                 if (type != "")
                 {
                     if (!ItemTypes.ContainsKey(type))
                     {
                         List<string> l = new List<string>();
-                        l.Add(item.Key.ToString());
-                        ItemType itemType = new ItemType(ItemTypeLocale[ConvItemType(item.Value.ItemType.ToString())], l);
+                        l.Add(item.Key);
+                        ItemType itemType = new ItemType(ItemTypeLocale[type], l);
                         ItemTypes.Add(type, itemType);
                     }
                     else
                     {
-                        ItemTypes[type].ItemList.Add(item.Key.ToString());
+                        ItemTypes[type].ItemList.Add(item.Key);
                     }
 
                 }
@@ -758,20 +758,20 @@ namespace GearChange
 
             if (textBox1.Text == null | textBox1.Text == "")
             {
-                (listBox2 as ListBox).Items.Clear();
+                listBox2.Items.Clear();
                 foreach (var item in listBox1.Items)
                 {
                     listBox2.Items.Add(item.ToString());
                 }
                 return;
             }
-            (listBox2 as ListBox).Items.Clear();
+            listBox2.Items.Clear();
             foreach (var item in listBox1.Items)
             {
                 string s = Strings.StrConv(textBox1.Text, VbStrConv.TraditionalChinese, 0);
                 if ((item as string).Contains(s))
                 {
-                    listBox2.Items.Add((item as string));
+                    listBox2.Items.Add(item);
                 }
             }
 
@@ -909,21 +909,21 @@ namespace GearChange
             // ItemTypeLocale, which holds simplified characters.
             if ((textBox4.Text == null) | (textBox4.Text == ""))
             {
-                (listBox4 as ListBox).Items.Clear();
-                foreach (KeyValuePair<string, ItemType> itemTypes in ItemTypes)
+                listBox4.Items.Clear();
+                foreach (KeyValuePair<string, ItemType> itemType in ItemTypes)
                 {
-                    listBox4.Items.Add(itemTypes.Value.Name + ":" + itemTypes.Key);
+                    listBox4.Items.Add(itemType.Value.Name + ":" + itemType.Key);
                 }
                 RemovePicked(listBox4, dataGridView3);
                 return;
             }
-            (listBox4 as ListBox).Items.Clear();
-            string i = textBox4.Text;
-            foreach (KeyValuePair<string, ItemType> itemTypes in ItemTypes)
+            listBox4.Items.Clear();
+            string s = textBox4.Text;
+            foreach (KeyValuePair<string, ItemType> itemType in ItemTypes)
             {
-                if ((itemTypes.Value.Name as string).Contains(i))
+                if (itemType.Value.Name.Contains(s))
                 {
-                    listBox4.Items.Add(itemTypes.Value.Name + ":" + itemTypes.Key);
+                    listBox4.Items.Add(itemType.Value.Name + ":" + itemType.Key);
                 }
             }
             RemovePicked(listBox4, dataGridView3);
@@ -1631,7 +1631,7 @@ namespace GearChange
             this.Controls.Add(this.listBox1);
             this.Name = "高级拾取小助手";
             this.Text = "高级拾取小助手";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.高级拾取小助手_Load);
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView1)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView3)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView4)).EndInit();
