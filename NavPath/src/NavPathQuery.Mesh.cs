@@ -60,22 +60,22 @@ public partial class NavPathQuery
         m_polyPickExt = new float[] { 2, 4, 2 };
         dxppath = (dxpPath*)Module1.malloc((ulong)sizeof(dxpPath));
 
-        Monitor.Enter(obj);
+        Monitor.Enter(interopLock);
         try
         {
-            Da();
+            SetMemoryTarget();
             Module1.bhc(dxppath, vertexFloatArr, vertices.Length, squareIntArr, squares.Length);
         }
         finally
         {
-            Monitor.Exit(obj);
+            Monitor.Exit(interopLock);
         }
     }
 
     /// <summary>
     /// Makes this instance the target of the memory callbacks and hands them to the native side.
     /// </summary>
-    private void Da()
+    private void SetMemoryTarget()
     {
         memWorkGuid = guid;
         Module1.dtAllocSetCustom(allocUnmanPointers[guid], freeUnmanPointers[guid]);
@@ -89,10 +89,10 @@ public partial class NavPathQuery
     {
         float[] points = new float[(MAX_POLYS + 1) * 3];
         int count;
-        Monitor.Enter(obj);
+        Monitor.Enter(interopLock);
         try
         {
-            Da();
+            SetMemoryTarget();
             fixed (float* sp = s, ep = e, ext = m_polyPickExt, pp = points)
             {
                 count = Module1.bhp(dxppath, sp, ep, ext, MAX_POLYS, pp);
@@ -100,7 +100,7 @@ public partial class NavPathQuery
         }
         finally
         {
-            Monitor.Exit(obj);
+            Monitor.Exit(interopLock);
         }
         float[] ret = new float[count * 3];
         Array.Copy(points, ret, ret.Length);

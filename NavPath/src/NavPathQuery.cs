@@ -19,7 +19,7 @@ public partial class NavPathQuery : IDisposable
     /// <summary>
     /// Lock sync mechanism to prevent multiple instances from accessing memory interop functions at once.
     /// </summary>
-    private static object obj = new object();
+    private static object interopLock = new object();
 
     private static bool othertalive = false;
     /// <summary>
@@ -73,11 +73,11 @@ public partial class NavPathQuery : IDisposable
     }
 
     /// <summary>
-    /// Deallocates all unfreed memory when dta (or Dispose) is called.
+    /// Deallocates all unfreed memory when die (or Dispose) is called.
     /// This is to prevent crashes that may occur when this class is used as a singleton- that there remains unfreed memory blocks to
     /// be freed later, crashing the application.
     /// </summary>
-    private static unsafe void dta()
+    private static unsafe void FreeTrackedBlocks()
     {       
         // This throws KeyNotFoundException if memWorkGuid has no list in memlist.
         HashSet<long> curmemlist = memlist[memWorkGuid];
@@ -114,12 +114,12 @@ public partial class NavPathQuery : IDisposable
         {
             // Dead is tested again after taking the lock, so two callers racing past the first
             // test free the blocks only once.
-            Monitor.Enter(obj);
+            Monitor.Enter(interopLock);
             try
             {
                 if (!dead)
                 {
-                    Da();
+                    SetMemoryTarget();
                     dead = true;
 
                     // Bhf receives dxppath before the blocks below are freed, so it never sees a
@@ -132,7 +132,7 @@ public partial class NavPathQuery : IDisposable
 
                     // Any blocks still tracked for memWorkGuid are freed before the guid's entries
                     // are removed from the dictionaries.
-                    dta();
+                    FreeTrackedBlocks();
 
                     memlist.Remove(guid);
                     allocPointers.Remove(guid);
@@ -144,7 +144,7 @@ public partial class NavPathQuery : IDisposable
             }
             finally
             {
-                Monitor.Exit(obj);
+                Monitor.Exit(interopLock);
             }
         }
 
@@ -152,30 +152,30 @@ public partial class NavPathQuery : IDisposable
 
     public unsafe void Co()
     {
-            Monitor.Enter(obj);
+            Monitor.Enter(interopLock);
             try
             {
-                Da();
+                SetMemoryTarget();
                 Module1.bhn(dxppath);
             }
             finally
             {
-                Monitor.Exit(obj);
+                Monitor.Exit(interopLock);
             }
             GC.KeepAlive(this);
     }
 
     public unsafe void Ro(uint ob)
     {
-            Monitor.Enter(obj);
+            Monitor.Enter(interopLock);
             try
             {
-                Da();
+                SetMemoryTarget();
                 Module1.bhl(dxppath, ob);
             }
             finally
             {
-                Monitor.Exit(obj);
+                Monitor.Exit(interopLock);
             }
             GC.KeepAlive(this);
     }
@@ -198,37 +198,32 @@ public partial class NavPathQuery : IDisposable
     /// <returns>Point3D[] path array</returns>
     public Point3D[] Pa(Point3D s, Point3D e)
     {
-            Monitor.Enter(obj);
+            Monitor.Enter(interopLock);
             try
             {
-                Da();
+                SetMemoryTarget();
 
 
-                float[] sd = s.getFloats();
-                float[] ed = e.getFloats();
-
-                float[] ret = Pa(sd, ed);
+                float[] ret = Pa(s.getFloats(), e.getFloats());
 
                 // Every three floats form one point, so 7 floats give two points and the last float
                 // is dropped.
-                Point3D[] ret1 = new Point3D[ret.Length / 3];
+                Point3D[] path = new Point3D[ret.Length / 3];
 
                 int n = 0;
-                for (int i = 1; n < ret1.Length; i += 3)
+                for (int i = 1; n < path.Length; i += 3)
                 {
-                    Point3D castRet = new Point3D(ret[i - 1], ret[i], ret[i + 1]);
-
-                    ret1[n] = castRet;
+                    path[n] = new Point3D(ret[i - 1], ret[i], ret[i + 1]);
 
                     n += 1;
                 }
 
-                return ret1;
+                return path;
             }
             finally
             {
                 // The lock is released on an exception above too.
-                Monitor.Exit(obj);
+                Monitor.Exit(interopLock);
             }
        
     }

@@ -32,9 +32,9 @@ public class Point3D
     {
         // Squared X and Y differences are summed first; Z is added next, then the root is taken in
         // double precision and narrowed to float.
-        double universalStupid = Math.Pow(y - p.y, 2) + Math.Pow(x - p.x, 2);
-        universalStupid = Math.Pow(z - p.z, 2) + universalStupid;
-        return Convert.ToSingle(Math.Sqrt(universalStupid));
+        double sumOfSquares = Math.Pow(y - p.y, 2) + Math.Pow(x - p.x, 2);
+        sumOfSquares = Math.Pow(z - p.z, 2) + sumOfSquares;
+        return Convert.ToSingle(Math.Sqrt(sumOfSquares));
     }
 
     public override string ToString()
