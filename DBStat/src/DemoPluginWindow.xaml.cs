@@ -6,7 +6,6 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Interop;
 
 namespace DBStat
 {
@@ -146,7 +145,6 @@ namespace DBStat
             if (this.SettingForm == null || this.SettingForm.IsDisposed)
             {
                 this.SettingForm = new 设置窗口(this.publicContext);
-                WindowInteropHelper windowInteropHelper = new WindowInteropHelper(this);
                 this.SettingForm.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
                 this.SettingForm.Show();
             }
@@ -161,7 +159,6 @@ namespace DBStat
             if (this.ItemDataForm == null || this.ItemDataForm.IsDisposed)
             {
                 this.ItemDataForm = new 掉落查看器();
-                WindowInteropHelper windowInteropHelper = new WindowInteropHelper(this);
                 this.ItemDataForm.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
                 this.ItemDataForm.Show();
             }
@@ -181,7 +178,6 @@ namespace DBStat
             if (this.MergeDrop == null || this.MergeDrop.IsDisposed)
             {
                 this.MergeDrop = new Merger();
-                WindowInteropHelper windowInteropHelper = new WindowInteropHelper(this);
                 this.MergeDrop.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
                 this.MergeDrop.Show();
             }
@@ -200,7 +196,6 @@ namespace DBStat
             if (this.AdvItemEditor == null || this.AdvItemEditor.IsDisposed)
             {
                 this.AdvItemEditor = new DBStat.AdvItemEditor();
-                WindowInteropHelper windowInteropHelper = new WindowInteropHelper(this);
                 this.AdvItemEditor.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
                 this.AdvItemEditor.Show();
             }

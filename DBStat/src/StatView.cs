@@ -50,11 +50,11 @@ namespace DBStat
         public void UpdateByLooted(LootedItem loot)
         {
             var bot_id = loot.BotId.ToString();
-            foreach (var i in AllCharStat)
+            foreach (var charStat in AllCharStat)
             {
-                if (i.Id == bot_id)
+                if (charStat.Id == bot_id)
                 {
-                    i.UpdateByLooted(loot);
+                    charStat.UpdateByLooted(loot);
                 }
             }
         }   
@@ -63,11 +63,11 @@ namespace DBStat
         public void UpdateByStatInfo(StatisticsInfo statInfo)
         {
             var bot_id = statInfo.BotId.ToString();
-            foreach (var i in AllCharStat)
+            foreach (var charStat in AllCharStat)
             {
-                if (i.Id == bot_id)
+                if (charStat.Id == bot_id)
                 {
-                    i.UpdateByStatInfo(statInfo);
+                    charStat.UpdateByStatInfo(statInfo);
                 }
             }
         }
@@ -75,11 +75,11 @@ namespace DBStat
         public void UpdateByBotInfo(BotInfo bot)
         {           
             var bot_id = bot.Id.ToString();
-            foreach (var i in AllCharStat)
+            foreach (var charStat in AllCharStat)
             {
-                if (i.Id == bot_id)
+                if (charStat.Id == bot_id)
                 {
-                    i.UpdateByBotInfo(bot);
+                    charStat.UpdateByBotInfo(bot);
                 }
             }
         }
@@ -208,7 +208,7 @@ namespace DBStat
         private TimeSpan _timeToNextLevel = TimeSpan.Zero;
         private DateTime _lastActionTaken;
         private long _expLast = 0;
-        private Scene S = new Scene();
+        private Scene _sceneNames = new Scene();
         private double _realLevel;
         private bool _lowGoldNotified = false;
 
@@ -334,7 +334,7 @@ namespace DBStat
                 // runs before ExpAvg is recomputed below, so TimeToNextLevel uses the previous
                 // average.
                 GetRealLevelAndTime();
-                this.Scene = S.GetLevelName(statInfo.LevelNo);
+                this.Scene = _sceneNames.GetLevelName(statInfo.LevelNo);
                 this.Job = JobString(statInfo.Type);
                 if (this.TimeElapsed != TimeSpan.Zero && this._expLast != 0)
                 {
@@ -413,7 +413,7 @@ namespace DBStat
                 this.Level = statInfo.Level;
                 this.Exp = Convert.ToInt64(statInfo.Exp);
                 GetRealLevelAndTime();
-                this.Scene = S.GetLevelName(statInfo.LevelNo);
+                this.Scene = _sceneNames.GetLevelName(statInfo.LevelNo);
                 this.Job = JobString(statInfo.Type);
                 if (this.TimeElapsed != TimeSpan.Zero && this._expLast != 0)
                 {
@@ -443,7 +443,7 @@ namespace DBStat
                 this.Level = statInfo.Level;
                 this.Exp = Convert.ToInt64(statInfo.Exp);
                 GetRealLevelAndTime();
-                this.Scene = S.GetLevelName(statInfo.LevelNo);
+                this.Scene = _sceneNames.GetLevelName(statInfo.LevelNo);
                 this.Gold = statInfo.GoldOnBack + "/" + statInfo.GoldInStash;
                 if (this.TimeElapsed != TimeSpan.Zero && this._expLast != 0)
                 {
@@ -451,7 +451,7 @@ namespace DBStat
 
                 }
                 this.Dead += 1;
-                this.LastDeadLevel = S.GetLevelName(statInfo.LevelNo);
+                this.LastDeadLevel = _sceneNames.GetLevelName(statInfo.LevelNo);
                 this.GameSuccess -= 1;
             }
             if (statInfo.Reason == 5)
@@ -466,9 +466,9 @@ namespace DBStat
 
                 }
 
-                this.Scene = S.GetLevelName(statInfo.LevelNo);
+                this.Scene = _sceneNames.GetLevelName(statInfo.LevelNo);
                 this.TimedOut += 1;
-            this.LastTimedOutLevel = S.GetLevelName(statInfo.LevelNo);
+            this.LastTimedOutLevel = _sceneNames.GetLevelName(statInfo.LevelNo);
                 if (this.GameSuccess > 0)
                 {
                     this.GameSuccess -= 1;
@@ -487,7 +487,7 @@ namespace DBStat
 
                 }
 
-                this.Scene = S.GetLevelName(statInfo.LevelNo);
+                this.Scene = _sceneNames.GetLevelName(statInfo.LevelNo);
             }
 
         }
